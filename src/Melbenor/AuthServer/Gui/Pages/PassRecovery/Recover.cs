@@ -79,13 +79,13 @@ public partial class Recover : PageBase
         catch (Exception e )
         {
             ShowMessage(
-                headerText : "Incorrect reset link!", 
-                bodyText :  "The password reset link entered by you is incorrect. " +
+                title : "Incorrect reset link!", 
+                message :  "The password reset link entered by you is incorrect. " +
                             "Please make sure that complete link is used to open the page " +
                             "(you can copy and paste it into browser manually)." +
                             "Please use \"Forgot password?\" link again to generate new password reset link if you want to reset your password.",
-                cancelButtonText : "OK",
-                notificationMode : ModalNotificationMode.SingleButton);
+                button1Caption : "OK",
+                mode : ModalNotificationMode.SingleButton);
         }
     }
 

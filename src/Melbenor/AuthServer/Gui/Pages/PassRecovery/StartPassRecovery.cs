@@ -42,7 +42,7 @@ public partial class StartPassRecovery : PageBase
         }
         catch (Exception )
         {
-            ShowMessage(headerText : "No response.", bodyText : "Service temporary unavailable. Please try again later.");
+            ShowMessage(title : "No response.", message : "Service temporary unavailable. Please try again later.");
         }
 
         // Navigation happens whether or not the request succeeded, so the next page looks the same

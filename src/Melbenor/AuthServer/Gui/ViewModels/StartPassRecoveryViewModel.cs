@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Melbenor.AuthServer.Gui.ViewModels
+{
+    public class StartPassRecoveryViewModel
+    {
+        [Required]
+        public string Email { get; set; }
+    }
+}
