@@ -12,9 +12,9 @@ public class CompanyTests : GuiTestContext
         var app = RenderAsAdmin("/companies/companies");
 
         app.WaitForAssertion(() => Assert.Contains("Head Office", app.Find("table").TextContent));
-        app.FindAll("tr").Single(r => r.TextContent.Contains("Unused Ltd")).QuerySelector("button")!.Click();
+        app.FindAll("tr").Single(r => r.TextContent.Contains("Unused Ltd")).QuerySelector("button")!.ClickAndWait();
         app.WaitForAssertion(() => Assert.Contains("Do you really want to delete", app.Find(".modal-title").TextContent));
-        app.FindAll(".modal-footer button").Single(b => b.TextContent == "Delete").Click();
+        app.FindAll(".modal-footer button").Single(b => b.TextContent == "Delete").ClickAndWait();
 
         app.WaitForAssertion(() => Assert.DoesNotContain("Unused Ltd", app.Find("table").TextContent));
         lock (Store) Assert.DoesNotContain(Store.Companies, c => c.Id == unused.Id);
@@ -53,7 +53,7 @@ public class CompanyTests : GuiTestContext
         var app = RenderAsAdmin("/companies/companies");
 
         app.WaitForAssertion(() => Assert.Contains("Head Office", app.Find("table").TextContent));
-        app.FindAll("tr").Single(r => r.TextContent.Contains("Head Office")).QuerySelector("button")!.Click();
+        app.FindAll("tr").Single(r => r.TextContent.Contains("Head Office")).QuerySelector("button")!.ClickAndWait();
 
         app.WaitForAssertion(() => Assert.Contains("Delete Company failed!", app.Find(".modal-title").TextContent));
         lock (Store) Assert.Contains(Store.Companies, c => c.Name == "Head Office");
@@ -65,7 +65,7 @@ public class CompanyTests : GuiTestContext
         StopServer();
         var app = RenderApp("/companies/companies");
 
-        app.WaitForAssertion(() => Assert.Equal("Cannot load companies!", app.Find(".modal-title").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Equal("Cannot load companies!", app.Find(".modal-title").TextContent));
         Assert.Equal("Cannot get companies from server.", app.Find(".modal-body").TextContent.Trim());
     }
 
@@ -79,7 +79,7 @@ public class CompanyTests : GuiTestContext
     private static void SaveCompany(IRenderedComponent<App> app, string name)
     {
         app.WaitForElement("form");
-        app.Find("input").Change(name);
-        app.Find("form").Submit();
+        app.Find("input").ChangeAndWait(name);
+        app.Find("form").SubmitAndWait();
     }
 }

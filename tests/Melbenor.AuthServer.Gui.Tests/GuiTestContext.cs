@@ -1,9 +1,11 @@
 using System.Reflection;
+using AngleSharp.Dom;
 using System.Runtime.CompilerServices;
 using AuthServer;
 using Melbenor.AuthServer.Gui;
 using Melbenor.AuthServer.Gui.DependencyIniection;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.Authorization;
@@ -22,6 +24,8 @@ public abstract class GuiTestContext : BunitContext
 
     protected GuiTestContext()
     {
+        // The in-process server answers slowly while the other test classes run beside it.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         // bUnit's placeholder would keep AddAuthorizationCore from adding the real service.
         Services.RemoveAll<IAuthorizationService>();
@@ -48,9 +52,9 @@ public abstract class GuiTestContext : BunitContext
     protected static void LogIn(IRenderedComponent<App> app, string email, string password)
     {
         app.WaitForElement("form");
-        app.FindAll("input")[0].Change(email);
-        app.FindAll("input")[1].Change(password);
-        app.Find("form").Submit();
+        app.FindAll("input")[0].ChangeAndWait(email);
+        app.FindAll("input")[1].ChangeAndWait(password);
+        app.Find("form").SubmitAndWait();
     }
 
     protected IRenderedComponent<App> RenderAsAdmin(string uri)
@@ -84,4 +88,20 @@ public abstract class GuiTestContext : BunitContext
         server.Dispose();
         base.Dispose(disposing);
     }
+}
+
+/// <summary>
+/// bUnit's Change, Click and Submit return before the event is handled while a render started by
+/// an HTTP answer holds the renderer; these wait until it is handled.
+/// </summary>
+internal static class WaitingEvents
+{
+    public static void ChangeAndWait(this IElement element, string value) =>
+        element.ChangeAsync(new ChangeEventArgs { Value = value }).GetAwaiter().GetResult();
+
+    public static void ClickAndWait(this IElement element) =>
+        element.ClickAsync(new MouseEventArgs()).GetAwaiter().GetResult();
+
+    public static void SubmitAndWait(this IElement form) =>
+        form.SubmitAsync().GetAwaiter().GetResult();
 }

@@ -37,7 +37,7 @@ public class LoginTests : GuiTestContext
         var app = RenderApp("/");
         LogIn(app, StubStore.AdminEmail, StubStore.AdminPassword);
 
-        app.WaitForAssertion(() => Assert.Contains("No response.", app.Find(".modal-title").TextContent), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("No response.", app.Find(".modal-title").TextContent));
         Assert.DoesNotContain("Incorrect email or password.", app.Markup);
     }
 }

@@ -8,8 +8,8 @@ public class PassRecoveryTests : GuiTestContext
     public void Forgot_password_makes_a_recovery_request_and_goes_on()
     {
         var app = RenderApp("/passRecovery");
-        app.Find("input").Change(StubStore.AdminEmail);
-        app.Find("form").Submit();
+        app.Find("input").ChangeAndWait(StubStore.AdminEmail);
+        app.Find("form").SubmitAndWait();
 
         app.WaitForAssertion(() => Assert.EndsWith("/afterPassRecovery", Navigation.Uri));
         app.WaitForAssertion(() => Assert.Contains("Reset password link was sent", app.Markup));
@@ -72,8 +72,8 @@ public class PassRecoveryTests : GuiTestContext
     private static void SetPasswords(IRenderedComponent<App> app, string password, string repeat)
     {
         app.WaitForElement("form");
-        app.FindAll("input")[0].Change(password);
-        app.FindAll("input")[1].Change(repeat);
-        app.Find("form").Submit();
+        app.FindAll("input")[0].ChangeAndWait(password);
+        app.FindAll("input")[1].ChangeAndWait(repeat);
+        app.Find("form").SubmitAndWait();
     }
 }
