@@ -67,7 +67,7 @@ public static class CompanyEndpoints
         {
             lock (store)
             {
-                if (store.Companies.All(c => c.Id != id)) return Results.NotFound();
+                if (!store.HasCompany(id)) return Results.NotFound();
                 return Results.Ok(!InUse(store, id));
             }
         });

@@ -58,6 +58,8 @@ public class StubStore
     public StubUser FindUser(string email) =>
         Users.FirstOrDefault(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase));
 
+    public bool HasCompany(Guid id) => Companies.Any(c => c.Id == id);
+
     /// <summary>
     /// At least 8 characters with upper case, lower case, digit and non-alphanumeric; returns
     /// what the password lacks.

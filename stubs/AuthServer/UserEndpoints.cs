@@ -104,7 +104,7 @@ public static class UserEndpoints
         var owner = store.FindUser(email);
         if (string.IsNullOrWhiteSpace(email)) errors["Email"] = new[] { "The e-mail is required." };
         else if (owner != null && owner != user) errors["Email"] = new[] { $"The e-mail '{email}' is already taken." };
-        if (companyId != null && store.Companies.All(c => c.Id != companyId)) errors["CompanyId"] = new[] { "The company does not exist." };
+        if (companyId != null && !store.HasCompany(companyId.Value)) errors["CompanyId"] = new[] { "The company does not exist." };
         return errors;
     }
 

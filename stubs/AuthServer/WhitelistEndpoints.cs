@@ -17,7 +17,7 @@ public static class WhitelistEndpoints
         {
             lock (store)
             {
-                if (store.Companies.All(c => c.Id != companyId)) return Results.NotFound();
+                if (!store.HasCompany(companyId)) return Results.NotFound();
                 return Results.Ok(store.WhitelistIP.Where(ip => ip.CompanyId == companyId).Select(ip => WithService(store, ip)).ToList());
             }
         });
@@ -36,7 +36,7 @@ public static class WhitelistEndpoints
             lock (store)
             {
                 var errors = new Dictionary<string, string[]>();
-                if (ips.Any(ip => store.Companies.All(c => c.Id != ip.CompanyId))) errors["CompanyId"] = new[] { "The company does not exist." };
+                if (ips.Any(ip => !store.HasCompany(ip.CompanyId))) errors["CompanyId"] = new[] { "The company does not exist." };
                 if (ips.Any(ip => store.AppServices.All(s => s.Id != ip.AppServiceId))) errors["AppServiceId"] = new[] { "The service does not exist." };
                 if (ips.Any(ip => ip.IPAddressBytes?.Length != 4 || ip.IPMaskBytes?.Length != 4)) errors["IPAddress"] = new[] { "An address has four parts." };
                 if (errors.Count > 0) return Results.ValidationProblem(errors);
