@@ -70,6 +70,19 @@ public class UserTests : GuiTestContext
         AssertNotCreated();
     }
 
+    [Fact]
+    public void Changing_a_claims_type_clears_its_value()
+    {
+        var app = RenderAsAdmin($"/users/addeditUser/{Guid.Empty}");
+        FillUser(app, "Jane", "jane@example.com", null);
+        AddClaim(app, "AuthServer", "Employee");
+        app.Find(".claims-table select").ChangeAndWait("Support");
+        Save(app, "Jane#2026", "Jane#2026");
+
+        Assert.Contains("None of the user's claims can be empty.", app.Find(".validation-message").TextContent);
+        AssertNotCreated();
+    }
+
     [Theory]
     [InlineData("", "", "Password cannot be empty.")]
     [InlineData("Jane#2026", "Other#2026", "Passwords must be the same.")]

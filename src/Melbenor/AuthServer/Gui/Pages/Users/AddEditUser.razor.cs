@@ -290,7 +290,7 @@ public class AddEditUser : PageBase
 
             builder.OpenElement(26, "td");
             RenderSelect(builder, 27, "form-control", "width: 95%", claim.Type,
-                value => claim.Type = value, () => claim.Type,
+                value => { claim.Type = value; claim.Value = null; }, () => claim.Type,
                 ViewModel.ClaimTypes.Select(type => ((object)type, type)));
             builder.CloseElement();
 
@@ -325,9 +325,10 @@ public class AddEditUser : PageBase
         builder.OpenElement(50, "div");
         builder.AddMarkupContent(51, "<button type=\"submit\" class=\"btn btn-secondary\">Save</button>\n");
         builder.OpenElement(52, "button");
-        builder.AddAttribute(53, "class", "btn btn-secondary");
-        builder.AddAttribute(54, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, BackToList));
-        builder.AddContent(55, "Cancel");
+        builder.AddAttribute(53, "type", "button");
+        builder.AddAttribute(54, "class", "btn btn-secondary");
+        builder.AddAttribute(55, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, BackToList));
+        builder.AddContent(56, "Cancel");
         builder.CloseElement();
         builder.CloseElement();
     }
