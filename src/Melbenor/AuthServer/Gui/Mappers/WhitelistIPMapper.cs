@@ -67,13 +67,13 @@ namespace Melbenor.AuthServer.Gui.Mappers
             {
                 // A zero mask byte marks a wildcard octet and its address byte is ignored; any
                 // nonzero mask byte shows the address value.
-                if(Convert.ToInt32(m.IPMaskBytes[i]) == 0)
+                if(m.IPMaskBytes[i] == 0)
                 {
                     partsList.Add(new IPPartVM(i, "*"));
                 }
                 else
                 {
-                    partsList.Add(new IPPartVM(i, Convert.ToInt32(m.IPAddressBytes[i]).ToString()));
+                    partsList.Add(new IPPartVM(i, m.IPAddressBytes[i].ToString()));
                 }
             }
             return partsList;

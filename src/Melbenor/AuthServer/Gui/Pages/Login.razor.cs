@@ -47,7 +47,7 @@ public partial class Login : PageBase, IDisposable
         Logging.OnLogout += Logout;
         // All three routes open this page, so the recovery confirmation is picked by the URI
         // suffix.
-        if (Navigation.Uri.ToString().EndsWith("afterPassRecovery"))
+        if (Navigation.Uri.EndsWith("afterPassRecovery"))
         {
             Model.InfoMessage = "Reset password link was sent (if provided email address is correct).";
         }

@@ -76,7 +76,7 @@ public partial class Recover : PageBase
         {
             ShowValidationErrMessage(e, "Reset password failed!");
         }
-        catch (Exception e )
+        catch (Exception)
         {
             ShowMessage(
                 title : "Incorrect reset link!", 

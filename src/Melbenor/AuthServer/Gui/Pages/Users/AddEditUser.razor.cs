@@ -36,7 +36,7 @@ public class AddEditUser : PageBase
     {
         // A missing or malformed id leaves userId as Guid.Empty, so the page then opens in add
         // mode rather than failing.
-        Guid.TryParse(@UserGuidStr, out Guid userId);
+        Guid.TryParse(UserGuidStr, out Guid userId);
         UserId = userId;
         if (userId == Guid.Empty) {
             ViewModel = await UserService.GetNewUserAsync();
