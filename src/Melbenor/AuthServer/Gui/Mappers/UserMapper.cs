@@ -14,7 +14,7 @@ namespace Melbenor.AuthServer.Gui.Mappers
             // "role.admin".
             var claimsList = m.Claims.Select(c => $"{c.Type}.{c.Value}").ToList();
 
-            UserListItemVM user = new UserListItemVM
+            return new UserListItemVM
             {
                 Id = m.Id,
                 FirstName = m.FirstName,
@@ -23,13 +23,11 @@ namespace Melbenor.AuthServer.Gui.Mappers
                 CompanyName = m.Company?.Name,
                 Claims = claimsList
             };
-
-            return user;
         }
 
         public static UserVM ToModel(this ApplicationUserDTO m)
         {
-            UserVM user = new UserVM
+            return new UserVM
             {
                 Id = m.Id,
                 FirstName = m.FirstName,
@@ -38,8 +36,6 @@ namespace Melbenor.AuthServer.Gui.Mappers
                 Company = m.Company?.ToUserModel(),
                 Claims = m.Claims.Select(c => c.ToModel()).ToList()
             };
-
-            return user;
         }
 
         public static UserClaimVM ToModel(this ClaimDTO m) => new UserClaimVM

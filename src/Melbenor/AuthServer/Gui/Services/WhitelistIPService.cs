@@ -43,14 +43,12 @@ namespace Melbenor.AuthServer.Gui.Services
             {
                 ICollection<WhiteIPDTO> ips = await AuthClient.GetWhitelistIPAsync();
 
-                var model = new WhitelistIPListVM()
+                return new WhitelistIPListVM()
                 {
                     SelectedCompanyId = companies.FirstOrDefault()?.Id ?? Guid.Empty,
                     AllCompanies = companies,
                     IPs = ips.Select(ip => ip.ToModel()).ToList()
                 };
-
-                return model;
             }
             catch
             {
@@ -70,14 +68,12 @@ namespace Melbenor.AuthServer.Gui.Services
             {
                 ICollection<WhiteIPDTO> ips = await AuthClient.GetCompanyWhitelistIPAsync(companyId);
 
-                var model = new WhitelistIPEditVM()
+                return new WhitelistIPEditVM()
                 {
                     AllServices = services,
                     CompanyName = company.Name,
                     Items = ips.Select(ip => ip.ToEditModel()).ToList()
                 };
-
-                return model;
             }
             catch
             {
@@ -155,8 +151,7 @@ namespace Melbenor.AuthServer.Gui.Services
         {
             try
             {
-                CompanyDTO company = await AuthClient.GetCompanyByIdAsync(id);
-                return company;
+                return await AuthClient.GetCompanyByIdAsync(id);
             }
             catch
             {
