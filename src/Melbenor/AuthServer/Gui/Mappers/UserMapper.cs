@@ -92,7 +92,7 @@ namespace Melbenor.AuthServer.Gui.Mappers
         /// The service's claim type and its list of allowed values become one view model for
         /// picking claim values.
         /// </summary>
-        public static ClaimValuesVM ToCliamsModel(this AppServiceDTO m) => new ClaimValuesVM
+        public static ClaimValuesVM ToClaimsModel(this AppServiceDTO m) => new ClaimValuesVM
         {
             Type = m.ClaimType,
             Values = m.ClaimValues

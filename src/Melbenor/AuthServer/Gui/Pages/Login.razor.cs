@@ -26,7 +26,7 @@ namespace Melbenor.AuthServer.Gui.Pages;
 public partial class Login : PageBase, IDisposable
 {
     [Inject]
-    private IAuthentificationService Logging { get; set; }
+    private IAuthentificationService AuthService { get; set; }
 
     [Inject]
     private NavigationManager Navigation { get; set; }
@@ -44,7 +44,7 @@ public partial class Login : PageBase, IDisposable
 
         // Paired with the unsubscribe in Dispose, so the service stops calling Logout once this
         // page is gone.
-        Logging.OnLogout += Logout;
+        AuthService.OnLogout += Logout;
         // All three routes open this page, so the recovery confirmation is picked by the URI
         // suffix.
         if (Navigation.Uri.EndsWith("afterPassRecovery"))
@@ -64,7 +64,7 @@ public partial class Login : PageBase, IDisposable
     public void Dispose()
     {
         Model.ErrorMessage = null;
-        Logging.OnLogout -= Logout;
+        AuthService.OnLogout -= Logout;
     }
 
     private async Task LoginSubmit()
@@ -76,9 +76,9 @@ public partial class Login : PageBase, IDisposable
             Model.InfoMessage = null;
             Model.ErrorMessage = null;
             
-            var _user = await CheckCredentials(Model);
+            var user = await CheckCredentials(Model);
 
-            if (_user == null)
+            if (user == null)
             {
                 SetLoginFailedMessage();
                 return;
@@ -108,11 +108,11 @@ public partial class Login : PageBase, IDisposable
 
     private async Task<ApplicationUserDTO> CheckCredentials(LoginViewModel model)
     {
-        var _request = new AuthenticationRequest(){
+        var request = new AuthenticationRequest(){
                                                     Email = model.Email,
                                                     Password = model.Password,
                                                 };
 
-        return await Logging.RelayLoginAsync(_request, model.RememberMe, CancellationToken.None);
+        return await AuthService.RelayLoginAsync(request, model.RememberMe, CancellationToken.None);
     }
 }

@@ -136,7 +136,7 @@ namespace Melbenor.AuthServer.Gui.Services
             ICollection<CompanyDTO> companies = await AuthClient.GetAllCompaniesAsync();
             ICollection<AppServiceDTO> services = await AuthClient.GetAllAppServicesAsync();
             user.AllCompanies = companies.Select(c => c.ToUserModel()).OrderBy(c => c.Name.ToLower()).ToList();
-            user.AllClaims = services.Where(s => s.Active).Select(s => s.ToCliamsModel()).ToList();
+            user.AllClaims = services.Where(s => s.Active).Select(s => s.ToClaimsModel()).ToList();
         }
     }
 }
